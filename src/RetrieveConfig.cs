@@ -1,7 +1,7 @@
 using Intelledox.Extension.CustomQuestion;
 using Intelledox.QAWizard;
 using Microsoft.Extensions.Configuration;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
