@@ -5,6 +5,7 @@ using CommonServiceLocator;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
 
 namespace RetrieveConfigValue
@@ -54,9 +55,9 @@ namespace RetrieveConfigValue
                 }
                 props.UpdateAttribute(_outputvaluGuid, v.ToString());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Trace.TraceError(ex.ToString());
             }
         }
         public override List<AvailableInput> GetAvailableInputs()
@@ -111,9 +112,9 @@ namespace RetrieveConfigValue
                 }
                 props.UpdateAttribute(_outputvaluGuid, v.ToString());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Trace.TraceError(ex.ToString());
             }
         }
     }

@@ -1,5 +1,5 @@
-// A plain stand-in for the forms host's extension SDK, which no registry serves: only what
-// RetrieveConfig uses, and a locator that hands out the host's configuration.
+// A plain stand-in for the forms host's extension SDK: only what RetrieveConfig uses, and a
+// locator that hands out the host's configuration.
 using CommonServiceLocator;
 using Intelledox.Model;
 using Intelledox.QAWizard;

@@ -4,6 +4,7 @@ using Intelledox.QAWizard;
 using Microsoft.Extensions.Configuration;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -75,7 +76,10 @@ namespace RetrieveConfigValue.Tests
             Assert.Null(Run(string.Empty, render));
             Assert.Null(Run("Port", render));
             ServiceLocator.SetLocatorProvider(null);
+            var log = new StringWriter();
+            Trace.Listeners.Add(new TextWriterTraceListener(log));
             Assert.Null(Run("Host", render));
+            Assert.Contains("Exception", log.ToString());
         }
     }
 }
