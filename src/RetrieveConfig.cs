@@ -24,7 +24,7 @@ namespace RetrieveConfigValue
         /// </summary>
         private Guid _inputKeyGuid = new Guid("56572fa0-e921-4280-abf2-21d9d50ca3c2");
         private Guid _inputGroupGuid = new Guid("e874f5bf-f800-44b0-92b6-b1a9a2fa88e6");
-        private Guid _outputvaluGuid = new Guid("87bc332e-32bf-459b-aa67-6b7996d9ebe6");
+        private Guid _outputValueGuid = new Guid("87bc332e-32bf-459b-aa67-6b7996d9ebe6");
 
 
 
@@ -53,7 +53,7 @@ namespace RetrieveConfigValue
                 {
                     return;
                 }
-                props.UpdateAttribute(_outputvaluGuid, v.ToString());
+                props.UpdateAttribute(_outputValueGuid, v.ToString());
             }
             catch (Exception ex)
             {
@@ -85,7 +85,7 @@ namespace RetrieveConfigValue
             {
                 new AvailableOutput
                             {
-                                Id = _outputvaluGuid,
+                                Id = _outputValueGuid,
                                 Name = "Value",
                                 OutputType = Intelledox.Model.CustomQuestionOutputType.Single
                             }
@@ -110,7 +110,7 @@ namespace RetrieveConfigValue
                 {
                     return;
                 }
-                props.UpdateAttribute(_outputvaluGuid, v.ToString());
+                props.UpdateAttribute(_outputValueGuid, v.ToString());
             }
             catch (Exception ex)
             {
