@@ -53,7 +53,7 @@ namespace RetrieveConfigValue
                 {
                     return;
                 }
-                props.UpdateAttribute(_outputValueGuid, v.ToString());
+                props.UpdateAttribute(_outputValueGuid, v);
             }
             catch (Exception ex)
             {
@@ -110,7 +110,7 @@ namespace RetrieveConfigValue
                 {
                     return;
                 }
-                props.UpdateAttribute(_outputValueGuid, v.ToString());
+                props.UpdateAttribute(_outputValueGuid, v);
             }
             catch (Exception ex)
             {
